@@ -183,8 +183,9 @@ namespace SilverlightApplication5
         {
             try  // update _rows with integer value checking for empty text box
             {
-                // UpdateSource runs the Rows setter, which can throw on input that is not a number
-                // or is out of range.
+                // UpdateSource runs the Rows setter, which throws on a value out of range; text that
+                // is not a number never reaches it, so _rows is cleared first.
+                _rows = 0;
                 txtRows.GetBindingExpression(TextBox.TextProperty).UpdateSource();
             }
             catch (Exception)
