@@ -24,7 +24,7 @@ public class GameTests
 
     static string Clicks(string cells) => string.Concat(cells.Split(' ').Select(cell => $"click btn{cell}\n"));
 
-    static string Size(int rows) => $"click btnAddButton\ntype txtRows {rows}\nclick btnSet\n";
+    static string Size(object rows) => $"click btnAddButton\ntype txtRows {rows}\nclick btnSet\n";
 
     static Control Rows(App app) => (Control)((FrameworkElement)app.RootVisual).FindName("txtRows");
 
@@ -50,7 +50,7 @@ public class GameTests
     [InlineData(3, "00 01 02 11 10 12 21 20 22", "Game result is a draw")]
     [InlineData(3, "00 01 02 10 11 12 21 20 22", "The winner is Player 1")]
     [InlineData(4, "00 02 01 03 12 10 13 11 20 22 21 23 32 30 33 31", "Game result is a draw")]
-    public void FullBoardDraws(int rows, string moves, string result) => AssertGameEnds(rows, moves, result);
+    public void FullBoardDrawsUnlessLastMoveWins(int rows, string moves, string result) => AssertGameEnds(rows, moves, result);
 
     // The result shows once, on the last move, and then clicking any cell changes nothing.
     static void AssertGameEnds(int rows, string moves, string result)
@@ -74,7 +74,7 @@ public class GameTests
     public void BoardSizeBuildsBoardAndKeepsItOnRejectedValues()
     {
         var app = new App();
-        var pages = Play(app, Size(12) + Size(4) + Clicks("00") + Size(0).Replace(" 0", " x") + "click btnCancel");
+        var pages = Play(app, Size(12) + Size(4) + Clicks("00") + Size("x") + "click btnCancel");
         Assert.Equal("[Reset] [Board Size]\nRows: txtRows=\"0\"\nColumns: txtCols=\"\"\n[Set] [Cancel]", pages[1]);
         Assert.Contains("txtRows=\"12\" (Please enter a value between 1 - 9.)\n", pages[3]);
         Assert.Equal("[Reset] [Board Size]\n[X] [ ] [ ] [ ]\n[ ] [ ] [ ] [ ]\n[ ] [ ] [ ] [ ]\n[ ] [ ] [ ] [ ]", pages[7]);
